@@ -187,7 +187,7 @@ namespace ElfMapConverter_Root.Generator
                     GenerateMapFile mapFile = new GenerateMapFile();
                     if (mapFile.GenerateFile(sStrOutputFilePath, dataBaseMapFileItem))
                     {
-                        outputMessage(Resources.MSG_GENERATE_MAPFILE_SUCCESS);
+                        outputMessage(Resources.MSG_GENERATE_MAPFILE_SUCCESS + " " + sStrOutputFilePath);
                     }
                     else 
                     {

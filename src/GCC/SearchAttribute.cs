@@ -79,8 +79,8 @@ namespace ElfMapConverter_Root.Generator.GCC
                 }
                 else if (Regex.Match(strContents[ui32Loop], SearchConfigGCC.D_KEYWORD_BASE_TYPE_SIZE).Success)
                 {
-                    // Size is the text after the last colon, read as hex, e.g. "DW_AT_byte_size :
-                    // 4" gives 4.
+                    // Size is the text after the last colon, read as decimal as readelf prints it,
+                    // e.g. "DW_AT_byte_size : 16" gives 16.
                     int iIndex = strContents[ui32Loop].LastIndexOf(SearchConfigGCC.D_KEYWORD_COLON);
 
                     // Found.
@@ -91,8 +91,8 @@ namespace ElfMapConverter_Root.Generator.GCC
 
                         string strTemp = strContents[ui32Loop].Substring(iIndex).Trim();
 
-                        // Convert from hex string to uint.
-                        ui32ArributeSize = Convert.ToUInt32(strTemp, SearchConfigGCC.HEX_NUMBER);
+                        // Convert from dec string to uint.
+                        ui32ArributeSize = Convert.ToUInt32(strTemp, SearchConfigGCC.DEC_NUMBER);
 
                         eSearchItem |= EnumSearchItem.Item_Size;
                     }

@@ -33,8 +33,11 @@ namespace ElfMapConverter_Root.Tests
         {
             string strDump = TestDump.Copy("gcc/app.txt");
 
-            Assert.StartsWith(D_MSG_SUCCESS, TestDump.Run(strDump));
-            Assert.StartsWith("Renesas Optimizing Linker\n_counter\n00009040  4  data ,g\n", TestDump.ReadMap(strDump));
+            Assert.Equal(D_MSG_SUCCESS + " " + Path.ChangeExtension(strDump, "rmap") + "\n", TestDump.Run(strDump));
+            string strMap = TestDump.ReadMap(strDump);
+            Assert.StartsWith("Renesas Optimizing Linker\n_counter\n00009040  4  data ,g\n", strMap);
+            // _Complex double z has a 16-byte base type; the map writes sizes in hex.
+            Assert.Contains("_z\n000090a0  10  data ,g\n", strMap);
         }
 
         [Fact]
@@ -42,7 +45,7 @@ namespace ElfMapConverter_Root.Tests
         {
             string strDump = TestDump.Copy("iar/app.txt");
 
-            Assert.StartsWith(D_MSG_SUCCESS, TestDump.Run(strDump));
+            Assert.Equal(D_MSG_SUCCESS + " " + Path.ChangeExtension(strDump, "rmap") + "\n", TestDump.Run(strDump));
             Assert.Equal(
                 "Renesas Optimizing Linker\n" +
                 "_counter\n20000000  4  data ,g\n" +
@@ -60,7 +63,7 @@ namespace ElfMapConverter_Root.Tests
         {
             string strDump = TestDump.Copy("mdk/app.txt");
 
-            Assert.StartsWith(D_MSG_SUCCESS, TestDump.Run(strDump));
+            Assert.Equal(D_MSG_SUCCESS + " " + Path.ChangeExtension(strDump, "rmap") + "\n", TestDump.Run(strDump));
             Assert.Equal(
                 "Renesas Optimizing Linker\n" +
                 "_counter\n20000000  4  data ,g\n" +
