@@ -40,39 +40,30 @@ namespace ElfMapConverter_Root.Tests
             Assert.Contains("_z\n000090a0  10  data ,g\n", strMap);
         }
 
-        [Fact]
-        public void IarDumpGivesMap()
+        [Theory]
+        [InlineData("iar/app.txt",
+            "Renesas Optimizing Linker\n" +
+            "_counter\n20000000  4  data ,g\n" +
+            "_origin\n20000004  8  data ,g\nstruct  {\n" +
+            "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  short\n}\n" +
+            "_buffer\n2000000c  50  data ,g\n" +
+            "_next\n2000005c  4  data ,g\n" +
+            "_current\n20000060  1  data ,g\n" +
+            "_status\n20000061  1  data ,g\n")]
+        [InlineData("mdk/app.txt",
+            "Renesas Optimizing Linker\n" +
+            "_counter\n20000000  4  data ,g\n" +
+            "_origin\n20000004  8  data ,g\nstruct  {\n" +
+            "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  unsigned short\n}\n" +
+            "_samples\n2000000c  28  data ,g\n" +
+            "_head\n20000034  4  data ,g\n" +
+            "_level\n20000038  2  data ,g\n")]
+        public void IarAndMdkDumpsGiveMap(string strDataFile, string strExpectedMap)
         {
-            string strDump = TestDump.Copy("iar/app.txt");
+            string strDump = TestDump.Copy(strDataFile);
 
             Assert.Equal(D_MSG_SUCCESS + " " + Path.ChangeExtension(strDump, "rmap") + "\n", TestDump.Run(strDump));
-            Assert.Equal(
-                "Renesas Optimizing Linker\n" +
-                "_counter\n20000000  4  data ,g\n" +
-                "_origin\n20000004  8  data ,g\nstruct  {\n" +
-                "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  short\n}\n" +
-                "_buffer\n2000000c  50  data ,g\n" +
-                "_next\n2000005c  4  data ,g\n" +
-                "_current\n20000060  1  data ,g\n" +
-                "_status\n20000061  1  data ,g\n",
-                TestDump.ReadMap(strDump));
-        }
-
-        [Fact]
-        public void MdkDumpGivesMap()
-        {
-            string strDump = TestDump.Copy("mdk/app.txt");
-
-            Assert.Equal(D_MSG_SUCCESS + " " + Path.ChangeExtension(strDump, "rmap") + "\n", TestDump.Run(strDump));
-            Assert.Equal(
-                "Renesas Optimizing Linker\n" +
-                "_counter\n20000000  4  data ,g\n" +
-                "_origin\n20000004  8  data ,g\nstruct  {\n" +
-                "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  unsigned short\n}\n" +
-                "_samples\n2000000c  28  data ,g\n" +
-                "_head\n20000034  4  data ,g\n" +
-                "_level\n20000038  2  data ,g\n",
-                TestDump.ReadMap(strDump));
+            Assert.Equal(strExpectedMap, TestDump.ReadMap(strDump));
         }
 
         [Theory]
