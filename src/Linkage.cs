@@ -140,7 +140,9 @@ namespace ElfMapConverter_Root.Generator
                     { return x.gUi32StructureID == ui32TargetID; })) != -1)
                 {
                     // A structure's size comes from its recorded byte size times the array count.
-                    // Its members are then resolved one by one by recursing into this method.
+                    // Its members are then resolved one by one by recursing into this method; a
+                    // structure with no member that resolves ends the loop with nothing found.
+                    searchAttributeState = SearchAttributeState.SearchStateFailure;
                     ui32AttributeSize = masterDataBase.gMasterDataBaseStructure[iIndex].gUi32StructureByteSize * ui32VariableSize;
                     strStructureMemberVariableName = new List<string>();
                     strStructureMemberAttribute = new List<string>();

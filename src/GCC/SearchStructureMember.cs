@@ -89,7 +89,9 @@ namespace ElfMapConverter_Root.Generator.GCC
                         }
                     }
                 }
-                else if (Regex.Match(strContents[i], "DW_AT_byte_size").Success)
+                // A byte size read while a member is open is that member's own (a bit-field's),
+                // not the structure's.
+                else if (Regex.Match(strContents[i], "DW_AT_byte_size").Success && (enumSearchItem & EnumSearchItem.Item_Member) == 0)
                 {
                     iStringStartCount = strContents[i].LastIndexOf(":");
                     if (iStringStartCount != -1)
@@ -124,7 +126,9 @@ namespace ElfMapConverter_Root.Generator.GCC
                             {
                                 tmpDataBaseStructureMember = new List<DataBaseStructureMember>();
                             }
-                            enumSearchItem |= EnumSearchItem.Item_Member;
+                            // A member starts without a name, so the structure's own name is not
+                            // taken for a member that has none.
+                            enumSearchItem = (enumSearchItem | EnumSearchItem.Item_Member) & ~EnumSearchItem.Item_Name;
                         }
                     }
                 }

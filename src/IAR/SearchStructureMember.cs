@@ -86,7 +86,10 @@ namespace ElfMapConverter_Root.Generator.IAR
                         dataBaseStructureMemberList = new List<DataBaseStructureMember>();
                     }
                 }
-                else if (Regex.Match(strContents[ui], @"\|\s+byte_size").Success)// \|\s+byte_size
+                // A byte size read while a member is open is that member's own (a bit-field's),
+                // not the structure's.
+                else if (Regex.Match(strContents[ui], @"\|\s+byte_size").Success
+                    && (eEnumSearchItem & EnumSearchItem.Item_Member) == 0)// \|\s+byte_size
                 {
                     // Get  size.
                     int i_Temp = strContents[ui].LastIndexOf(" ");
@@ -121,7 +124,9 @@ namespace ElfMapConverter_Root.Generator.IAR
                         {
                             dataBaseStructureMemberList = new List<DataBaseStructureMember>();
                         }
-                        eEnumSearchItem |= EnumSearchItem.Item_Member;
+                        // A member starts without a name, so the structure's own name is not
+                        // taken for a member that has none.
+                        eEnumSearchItem = (eEnumSearchItem | EnumSearchItem.Item_Member) & ~EnumSearchItem.Item_Name;
                     }
                 }
                 else if (Regex.Match(strContents[ui], @"\|\s+name").Success)// \|\s+name

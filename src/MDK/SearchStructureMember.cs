@@ -154,7 +154,10 @@ namespace ElfMapConverter_Root.Generator.MDK
                         dataStructureMember = new List<DataBaseStructureMember>();
                     }
                 }
-                else if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_STRUCTURE_TYPE_BYTE_SIZE ).Success == true )
+                // A byte size read while a member is open is that member's own (a bit-field's),
+                // not the structure's.
+                else if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_STRUCTURE_TYPE_BYTE_SIZE ).Success == true
+                    && ( searchItem & EnumSearchItem.Item_Member ) != EnumSearchItem.Item_Member )
                 {
                     start = strContents[ count ].LastIndexOf( SearchConfigMDK.D_KEYWORD_BLANK );
                     
@@ -210,7 +213,9 @@ namespace ElfMapConverter_Root.Generator.MDK
                                 dataStructureMember = new List<DataBaseStructureMember>();
                             }
 
-                            searchItem |= EnumSearchItem.Item_Member;
+                            // A member starts without a name, so the structure's own name is not
+                            // taken for a member that has none.
+                            searchItem = ( searchItem | EnumSearchItem.Item_Member ) & ~EnumSearchItem.Item_Name;
                         }
                     }
                     else

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Threading.Tasks;
 using ElfMapConverter_Root.Generator;
 using Xunit;
 
@@ -49,6 +50,24 @@ namespace ElfMapConverter_Root.Tests
             Assert.Contains("_status\n00009080  1  data ,g\n", gStrGccMap);
             Assert.Contains("_config.limit\n0000908c  4  int\n", gStrGccMap);
             Assert.DoesNotContain("_version", gStrGccMap);
+        }
+
+        [Fact]
+        public void BitFieldAnonymousAndEmptyStructuresKeepTheLayout()
+        {
+            // data/gcc/bits.c: a bit-field's own byte size is not the structure's, a member with
+            // no name does not take the structure's, and a variable of an empty structure is
+            // left out; the time limit turns a hang in the linkage into a failure.
+            Task<string> convertTask = Task.Run(() => convert(TestDump.Copy("gcc/bits.txt")));
+
+            Assert.True(convertTask.Wait(60000));
+            Assert.Equal(
+                "Renesas Optimizing Linker\n" +
+                "_flags\n00009024  8  data ,g\nstruct  {\n" +
+                "_flags.mode\n00009024  4  unsigned int\n_flags.level\n00009024  4  unsigned int\n" +
+                "_flags.count\n00009028  4  int\n}\n" +
+                "_pair\n0000902c  8  data ,g\nstruct  {\n_pair.tail\n00009030  4  int\n}\n",
+                convertTask.Result);
         }
 
         [Fact]
