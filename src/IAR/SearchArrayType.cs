@@ -59,7 +59,10 @@ namespace ElfMapConverter_Root.Generator.IAR
                         ui32_AttributeID = 0;
                     }
                 }
-                else if (Regex.Match(strContents[ui], @"\|\s+type\s").Success)// \|\s+type\s
+                // A type line after the subrange tag is the subrange's index type, not the
+                // element type.
+                else if (Regex.Match(strContents[ui], @"\|\s+type\s").Success
+                    && (eEnumSearchItem & EnumSearchItem.Item_Subrange) == 0)// \|\s+type\s
                 {
                     // The value after the last space is parsed as hex. A trailing space or non-hex
                     // text throws a FormatException.

@@ -73,8 +73,11 @@ namespace ElfMapConverter_Root.Generator.MDK
                         ui32ArrayElements = null;
                         ui32AttributeSearchID = 0;
                     }
-                }else if (Regex.Match(strContents[ui32Count], "DW_AT_type").Success)
+                }else if (Regex.Match(strContents[ui32Count], "DW_AT_type").Success
+                    && (enumSearchItem & SearchArrayType.EnumSearchItem.Item_Subrange) == 0)
                 {
+                    // Only a type line before the subrange tag is the element type; the
+                    // subrange's own type line is its index type.
                     if (SearchConfigMDK.GetAttributeSearchID(strContents[ui32Count], out ui32AttributeSearchID))
                     {
                         enumSearchItem |= SearchArrayType.EnumSearchItem.Item_Type;
