@@ -27,11 +27,11 @@ namespace ElfMapConverter_Root.Generator.IAR
 
             dataBaseResult = new List<DataBaseAttribute>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
-                // Any "0x…:" line starts a new entry, so the pending base type is emitted first
-                // and the state is then reset.
-                if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
+                // Any "0x…:" line starts a new entry, and the end of the contents closes the last
+                // one, so the pending base type is emitted first and the state is then reset.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
                 {
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
@@ -50,7 +50,7 @@ namespace ElfMapConverter_Root.Generator.IAR
 
                     // Only base_type headers start an entry. For any other tag, the following name
                     // and size lines only overwrite locals that no record will use.
-                    if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+base_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+base_type
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+base_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+base_type
                     {
                         // Get Attribute ID.
                         int i = strContents[ui].IndexOf(":");

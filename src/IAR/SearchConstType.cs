@@ -25,11 +25,11 @@ namespace ElfMapConverter_Root.Generator.IAR
 
             dataBaseResult = new List<DataBaseConstType>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
-                // Each header closes the pending entry, so a const_type entry on the last lines of
-                // the dump is never emitted.
-                if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
+                // Each header closes the pending entry, and the end of the contents closes a
+                // const_type entry on the last lines of the dump.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
                 {
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
@@ -45,7 +45,7 @@ namespace ElfMapConverter_Root.Generator.IAR
 
                     // Only const_type headers arm the state. A type line under any other tag only
                     // overwrites ui32_AttributeID.
-                    if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+const_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+const_type
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+const_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+const_type
                     {
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)

@@ -24,11 +24,11 @@ namespace ElfMapConverter_Root.Generator.IAR
 
             dataBaseResult = new List<DataBaseTypedef>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
-                // Each header emits the pending typedef. A typedef that ends the dump is never
-                // closed and so is never added.
-                if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
+                // Each header emits the pending typedef, and so does the end of the contents for a
+                // typedef that ends the dump.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
                 {
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
@@ -43,7 +43,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     eEnumSearchItem = EnumSearchItem.Item_Init;
 
                     // Only typedef headers arm the state. The name lines of typedefs are not read.
-                    if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+typedef").Success)// 0x[0-9a-fA-F]+:.+\|\s+typedef
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+typedef").Success)// 0x[0-9a-fA-F]+:.+\|\s+typedef
                     {
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)

@@ -26,9 +26,10 @@ namespace ElfMapConverter_Root.Generator.IAR
 
             dataBaseResult = new List<DataBaseVariable>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
-                if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)  // Search ID.
+                // The end of the contents closes the last entry as a header line does.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)  // Search ID.
                 {
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
@@ -46,7 +47,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     }
                     eEnumSearchItem = EnumSearchItem.Item_Init;
 
-                    if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+variable").Success)  //Search ID.
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+variable").Success)  //Search ID.
                     {
                         eEnumSearchItem = EnumSearchItem.Item_Start;
                     }

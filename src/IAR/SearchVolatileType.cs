@@ -25,11 +25,11 @@ namespace ElfMapConverter_Root.Generator.IAR
 
             dataBaseResult = new List<DataBaseVolatileType>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
-                // Each header closes the pending entry. A volatile_type entry on the final lines
-                // is never emitted.
-                if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
+                // Each header closes the pending entry, and the end of the contents closes a
+                // volatile_type entry on the final lines.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:").Success)// 0x[0-9a-fA-F]+:
                 {
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
@@ -45,7 +45,7 @@ namespace ElfMapConverter_Root.Generator.IAR
 
                     // Only volatile_type headers arm the state. Type lines under other tags only
                     // overwrite ui32_AttributeID.
-                    if (Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+volatile_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+volatile_type
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"0x[0-9a-fA-F]+:.+\|\s+volatile_type").Success)// 0x[0-9a-fA-F]+:.+\|\s+volatile_type
                     {
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)

@@ -53,14 +53,14 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             EnumSearchItem searchItem = EnumSearchItem.Item_Init;
 
-            // Each header line closes the entry before it, so an entry is stored only when a later
-            // header line follows it.
-            for ( uint count = 0 ; count < strContents.Length ; count++ )
+            // Each header line closes the entry before it, and the end of the contents closes the
+            // last one.
+            for ( uint count = 0 ; count <= strContents.Length ; count++ )
             {
                 // D_KEYWORD_BASE_TYPE_FINISH matches every entry header, not only base types. It
                 // must be tested before the attribute lines so that any new entry ends the current
                 // one.
-                if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_BASE_TYPE_FINISH ).Success == true )
+                if ( count == strContents.Length || Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_BASE_TYPE_FINISH ).Success == true )
                 {
                     // 変数情報検索終了
                     if ( searchItem == EnumSearchItem.Item_Finish )
@@ -88,7 +88,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     searchItem = EnumSearchItem.Item_Init;
 
                     // ベース属性変数名称検索開始データかチェックする。
-                    if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_BASE_TYPE_START ).Success == true )
+                    if ( count < strContents.Length && Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_BASE_TYPE_START ).Success == true )
                     {
                         // The entry ID is the text before the first colon. Convert.ToUInt32 with
                         // base 16 throws FormatException on non-hex text and OverflowException

@@ -47,11 +47,11 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             DataBaseConstType dataDataBaseConstType;
 
-            for ( uint count = 0 ; count < strContents.Length ; count++ )
+            for ( uint count = 0 ; count <= strContents.Length ; count++ )
             {
-                // Any entry header closes the current const entry. The last entry in the file is
-                // stored only if another header follows it.
-                if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_CONST_TYPE_FINISH ).Success == true )
+                // Any entry header closes the current const entry, and the end of the contents
+                // closes the last one.
+                if ( count == strContents.Length || Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_CONST_TYPE_FINISH ).Success == true )
                 {
                     // const型情報検索終了
                     if ( searchItem == EnumSearchItem.Item_Finish )
@@ -76,7 +76,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     searchItem = EnumSearchItem.Item_Init;
 
                     // const型収集開始データかチェックする。
-                    if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_CONST_TYPE_START ).Success == true )
+                    if ( count < strContents.Length && Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_CONST_TYPE_START ).Success == true )
                     {
                         index = strContents[ count ].IndexOf( SearchConfigMDK.D_KEYWORD_COLON );
                         

@@ -47,10 +47,11 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             DataBaseRestrictType dataDataBaseRestrictType;
 
-            for ( uint count = 0 ; count < strContents.Length ; count++ )
+            for ( uint count = 0 ; count <= strContents.Length ; count++ )
             {
-                // The last restrict entry is stored only if another entry header follows it.
-                if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_RESTRICT_TYPE_FINISH ).Success == true )
+                // Each entry header closes the restrict entry before it, and the end of the
+                // contents closes the last one.
+                if ( count == strContents.Length || Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_RESTRICT_TYPE_FINISH ).Success == true )
                 {
                     // restrict型情報検索終了
                     if ( searchItem == EnumSearchItem.Item_Finish )
@@ -74,7 +75,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     searchItem = EnumSearchItem.Item_Init;
 
                     // restrict型収集開始データかチェックする。
-                    if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_RESTRICT_TYPE_START ).Success == true )
+                    if ( count < strContents.Length && Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_RESTRICT_TYPE_START ).Success == true )
                     {
                         index = strContents[ count ].IndexOf( SearchConfigMDK.D_KEYWORD_COLON );
                         

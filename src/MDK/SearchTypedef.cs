@@ -47,11 +47,11 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             DataBaseTypedef dataDataBaseTypedef;
 
-            for ( uint count = 0 ; count < strContents.Length ; count++ )
+            for ( uint count = 0 ; count <= strContents.Length ; count++ )
             {
-                // Any header closes the typedef. The final typedef needs a following header before
-                // it is stored.
-                if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_TYPEDEF_FINISH ).Success == true )
+                // Any header closes the typedef, and the end of the contents closes the final
+                // one.
+                if ( count == strContents.Length || Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_TYPEDEF_FINISH ).Success == true )
                 {
                     // typedef型情報検索終了
                     if ( searchItem == EnumSearchItem.Item_Finish )
@@ -75,7 +75,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     searchItem = EnumSearchItem.Item_Init;
 
                     // typedef型収集開始データかチェックする。
-                    if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_TYPEDEF_START ).Success == true )
+                    if ( count < strContents.Length && Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_TYPEDEF_START ).Success == true )
                     {
                         index = strContents[ count ].IndexOf( SearchConfigMDK.D_KEYWORD_COLON );
                         

@@ -58,10 +58,11 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             dataBaseResult = new List<DataBaseVariable>();
 
-            for ( uint count = 0 ; count < strContents.Length ; count++ )
+            for ( uint count = 0 ; count <= strContents.Length ; count++ )
             {
                 // 検索終端かチェック
-                if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_VARIABLE_FINISH ).Success == true )
+                // The end of the contents closes the last entry as a header line does.
+                if ( count == strContents.Length || Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_VARIABLE_FINISH ).Success == true )
                 {
                     // 変数情報検索終了
                     if ( searchItem == EnumSearchItem.Item_Finish )
@@ -92,7 +93,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     searchItem = EnumSearchItem.Item_Init;
 
                     // 変数収集開始データかチェックする。
-                    if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_VARIABLE_START ).Success == true )
+                    if ( count < strContents.Length && Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_VARIABLE_START ).Success == true )
                     {
                         // The variable's ID is not parsed. Only its attributes are kept.
                         searchItem = EnumSearchItem.Item_Start;

@@ -25,15 +25,13 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             dataBaseResult = new List<DataBaseVolatileType>();
 
-            for (uint ui = 0; ui < strContents.Length; ui++)
+            for (uint ui = 0; ui <= strContents.Length; ui++)
             {
                 // An entry header has a hex offset, a colon, a decimal number, "=" and a 0x value.
-                // Every header closes the previous entry, so a record is emitted only when the
-                // next header appears.
-                if (Regex.Match(strContents[ui], @"[0-9a-fA-F]+:\s+\d+\s+=\s+0x").Success)
+                // Every header closes the previous entry, and the end of the contents closes the
+                // last one.
+                if (ui == strContents.Length || Regex.Match(strContents[ui], @"[0-9a-fA-F]+:\s+\d+\s+=\s+0x").Success)
                 {
-                    // An entry that is still pending when the last line is reached is never added,
-                    // because no later header closes it.
                     if (eEnumSearchItem == EnumSearchItem.Item_Finish)
                     {
                         blRetAnswer = true;
@@ -48,7 +46,7 @@ namespace ElfMapConverter_Root.Generator.MDK
 
                     // The state is reset before this test, so a header of any other tag leaves
                     // later attribute lines without effect.
-                    if (Regex.Match(strContents[ui], @"[0-9a-fA-F]+:\s+\d+\s+=\s+0x.+DW_TAG_volatile_type").Success)
+                    if (ui < strContents.Length && Regex.Match(strContents[ui], @"[0-9a-fA-F]+:\s+\d+\s+=\s+0x.+DW_TAG_volatile_type").Success)
                     {
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)

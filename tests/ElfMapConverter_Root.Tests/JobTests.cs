@@ -40,12 +40,15 @@ namespace ElfMapConverter_Root.Tests
             Assert.Contains("_z\n000090a0  10  data ,g\n", strMap);
         }
 
+        // Each dump ends on an entry that no later header closes: a const type (IAR), a volatile
+        // type (ARM Compiler) and a base type (iar/last.txt). Member "mode" is a bit-field with
+        // its own byte size, and the ARM Compiler array's subrange has an index type line.
         [Theory]
         [InlineData("iar/app.txt",
             "Renesas Optimizing Linker\n" +
             "_counter\n20000000  4  data ,g\n" +
             "_origin\n20000004  8  data ,g\nstruct  {\n" +
-            "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  short\n}\n" +
+            "_origin.x\n20000004  4  int\n_origin.y\n20000008  2  short\n_origin.mode\n2000000a  2  short\n}\n" +
             "_buffer\n2000000c  50  data ,g\n" +
             "_next\n2000005c  4  data ,g\n" +
             "_current\n20000060  1  data ,g\n" +
@@ -58,6 +61,7 @@ namespace ElfMapConverter_Root.Tests
             "_samples\n2000000c  28  data ,g\n" +
             "_head\n20000034  4  data ,g\n" +
             "_level\n20000038  2  data ,g\n")]
+        [InlineData("iar/last.txt", "Renesas Optimizing Linker\n_counter\n20000000  4  data ,g\n")]
         public void IarAndMdkDumpsGiveMap(string strDataFile, string strExpectedMap)
         {
             string strDump = TestDump.Copy(strDataFile);
