@@ -187,6 +187,10 @@ namespace ElfMapConverter_Root.Generator.GCC
                                 }
                                 else if (boolDeclaration)
                                 {
+                                    // The definition ends at the next top-level entry, so a later
+                                    // location belongs to another variable.
+                                    if (Regex.Match(strContents[j], "<1>").Success) break;
+
                                     if (Regex.Match(strContents[j], "DW_AT_location").Success)
                                     {
                                         iStringStartCount = strContents[j].LastIndexOf("DW_OP_addr:");
