@@ -18,11 +18,10 @@ namespace ElfMapConverter_Root
 
             Thread.GetDomain().UnhandledException += new UnhandledExceptionEventHandler( Application_UnhandledException );
 
-                // The result is ignored; the process exit code is 0 whether or not the map was
-                // generated.
-                MainProc.ConsoleMainProcess();
+                // The process exit code is 0 when the map was generated and 1 when it was not.
+                bool blResult = MainProc.ConsoleMainProcess();
 
-                System.Environment.Exit( 0 );
+                System.Environment.Exit( blResult ? 0 : 1 );
         }
 
         public static void Application_ThreadException( Object sender, ThreadExceptionEventArgs e )
@@ -46,8 +45,8 @@ namespace ElfMapConverter_Root
         public static void ShowErrorMessage( Exception ex, string extraMessage )
         {
             Console.WriteLine( Resources.MSG_UNEXPECTED_ERROR + "\r\n\r\n" + extraMessage + "\r\n\r\n----------------\r\n\r\n" + "An error occurred in this application. Please let the developer know that error.\r\n" + "Error information:\r\n\r\n" + ex.Message + "\r\n\r\nStack trace:\r\n" + ex.StackTrace );
-            // Exiting from inside the handler ends the process with code 0 even after a crash.
-            System.Environment.Exit( 0 );
+            // Exiting from inside the handler ends the process with code 1 after a crash.
+            System.Environment.Exit( 1 );
         }
     }
 }
