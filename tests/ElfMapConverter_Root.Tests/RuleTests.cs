@@ -53,21 +53,21 @@ namespace ElfMapConverter_Root.Tests
         }
 
         [Fact]
-        public void BitFieldAnonymousAndEmptyStructuresKeepTheLayout()
+        public async Task BitFieldAnonymousAndEmptyStructuresKeepTheLayout()
         {
             // data/gcc/bits.c: a bit-field's own byte size is not the structure's, a member with
             // no name does not take the structure's, and a variable of an empty structure is
             // left out; the time limit turns a hang in the linkage into a failure.
             Task<string> convertTask = Task.Run(() => convert(TestDump.Copy("gcc/bits.txt")));
 
-            Assert.True(convertTask.Wait(60000));
+            Assert.Same(convertTask, await Task.WhenAny(convertTask, Task.Delay(60000)));
             Assert.Equal(
                 "Renesas Optimizing Linker\n" +
                 "_flags\n00009024  8  data ,g\nstruct  {\n" +
                 "_flags.mode\n00009024  4  unsigned int\n_flags.level\n00009024  4  unsigned int\n" +
                 "_flags.count\n00009028  4  int\n}\n" +
                 "_pair\n0000902c  8  data ,g\nstruct  {\n_pair.tail\n00009030  4  int\n}\n",
-                convertTask.Result);
+                await convertTask);
         }
 
         [Fact]
