@@ -156,7 +156,7 @@ namespace ElfMapConverter_Root.Generator
                 // Variables are searched first and are the only mandatory result: if none are
                 // found, analysis stops before any type tables are built and no output file is
                 // touched.
-                if (!searcbVariable(sStrInputFileContents, out masterDataBase.gMasterDataBaseVariable))
+                if (!searchVariable(sStrInputFileContents, out masterDataBase.gMasterDataBaseVariable))
                 {
                     outputMessage(Resources.MSG_NO_VALID_VARIABLE);
                     return false;
@@ -205,7 +205,7 @@ namespace ElfMapConverter_Root.Generator
         /// <param name="strContents">Input contents</param>
         /// <param name="dataBaseVariable">Variable database</param>
         /// <returns>Succeed: true / Failure: false</returns>
-        private bool searcbVariable(string[] strContents, out List<DataBaseVariable> dataBaseVariable)
+        private bool searchVariable(string[] strContents, out List<DataBaseVariable> dataBaseVariable)
         {
             dataBaseVariable = null;
             bool result;
@@ -354,13 +354,13 @@ namespace ElfMapConverter_Root.Generator
             switch (sCompilerTypeResult)
             {
                 case CompilerType.COMPILER_TYPE_GCC:
-                    result = GCC.SearchEnumerationType.SearchEnumarationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
+                    result = GCC.SearchEnumerationType.SearchEnumerationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
                     break;
                 case CompilerType.COMPILER_TYPE_IAR:
-                    result = IAR.SearchEnumerationType.SearchEnumarationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
+                    result = IAR.SearchEnumerationType.SearchEnumerationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
                     break;
                 case CompilerType.COMPILER_TYPE_MDK:
-                    result = MDK.SearchEnumerationType.SearchEnumarationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
+                    result = MDK.SearchEnumerationType.SearchEnumerationTypeInformation(sStrInputFileContents, out dataBaseEnumerationType);
                     break;
                 default:
                     result = false;

@@ -11,7 +11,7 @@ namespace ElfMapConverter_Root.Generator.GCC
     class SearchArrayType
     {
         /// <summary>
-        /// Item_Abrev_Number is set when the depth-2 terminator follows a subrange or an upper
+        /// Item_Abbrev_Number is set when the depth-2 terminator follows a subrange or an upper
         /// bound, so an array is stored only after its child list is closed.
         /// </summary>
         enum EnumSearchItem
@@ -21,8 +21,8 @@ namespace ElfMapConverter_Root.Generator.GCC
             Item_Type = 0x02,
             Item_Subrange = 0x04,
             Item_Upper_Bound = 0x08,
-            Item_Abrev_Number = 0x10,
-            Item_Finish = (Item_Start | Item_Type | Item_Subrange | Item_Upper_Bound | Item_Abrev_Number),
+            Item_Abbrev_Number = 0x10,
+            Item_Finish = (Item_Start | Item_Type | Item_Subrange | Item_Upper_Bound | Item_Abbrev_Number),
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                     // terminators of unrelated depth-2 lists do not complete an array.
                     if ((eSearchItem & (EnumSearchItem.Item_Subrange | EnumSearchItem.Item_Upper_Bound)) != 0)
                     {
-                        eSearchItem |= EnumSearchItem.Item_Abrev_Number;
+                        eSearchItem |= EnumSearchItem.Item_Abbrev_Number;
                     }
                 }
             }

@@ -31,7 +31,7 @@ namespace ElfMapConverter_Root.Generator.GCC
         {
             bool bRet = false;
 
-            uint ui32ArributeSize = 0;
+            uint ui32AttributeSize = 0;
             string strAttributeName = "";
             uint ui32AttributeID = 0;
 
@@ -51,7 +51,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         // Enque
                         DataBaseAttribute data = new DataBaseAttribute();
                         data.gUi32AttributeID = ui32AttributeID;
-                        data.gUi32AttributeSize = ui32ArributeSize;
+                        data.gUi32AttributeSize = ui32AttributeSize;
                         data.gStrAttributeName = strAttributeName;
                         dataBaseResult.Add(data);
                     }
@@ -92,7 +92,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         string strTemp = strContents[ui32Loop].Substring(iIndex).Trim();
 
                         // Convert from dec string to uint.
-                        ui32ArributeSize = Convert.ToUInt32(strTemp, SearchConfigGCC.DEC_NUMBER);
+                        ui32AttributeSize = Convert.ToUInt32(strTemp, SearchConfigGCC.DEC_NUMBER);
 
                         eSearchItem |= EnumSearchItem.Item_Size;
                     }

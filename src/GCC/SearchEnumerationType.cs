@@ -22,7 +22,7 @@ namespace ElfMapConverter_Root.Generator.GCC
         /// Returns true if at least one enumeration was stored. Parse errors in the ID or size
         /// throw.
         /// </summary>
-        public static bool SearchEnumarationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)   // [out] dataBaseResult
+        public static bool SearchEnumerationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)   // [out] dataBaseResult
         {
             bool bRet = false;
 

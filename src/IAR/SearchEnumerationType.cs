@@ -16,7 +16,7 @@ namespace ElfMapConverter_Root.Generator.IAR
         /// <param name="strContents">Elf map file contents</param>
         /// <param name="dataBaseResult">Search result current Database Table(Enumeration type)</param>
         /// <returns>Search result.true is has also the item which search.false is not existing.</returns>
-        public static bool SearchEnumarationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)
+        public static bool SearchEnumerationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)
         {
             bool blRetAnswer = false;
             uint ui32_ID = 0;

@@ -21,7 +21,7 @@ namespace ElfMapConverter_Root.Generator.IAR
             bool blRetAnswer = false;
             uint ui32_ID = 0;
             uint ui32_AttributeID = 0;
-            EnumSearchItem eEnumSearchItem = EnumSearchItem.ItemInit;
+            EnumSearchItem eEnumSearchItem = EnumSearchItem.Item_Init;
 
             dataBaseResult = new List<DataBaseVolatileType>();
 
@@ -41,7 +41,7 @@ namespace ElfMapConverter_Root.Generator.IAR
 
                         dataBaseResult.Add(dataBaseRecord);
                     }
-                    eEnumSearchItem = EnumSearchItem.ItemInit;
+                    eEnumSearchItem = EnumSearchItem.Item_Init;
 
                     // Only volatile_type headers arm the state. Type lines under other tags only
                     // overwrite ui32_AttributeID.
@@ -78,7 +78,7 @@ namespace ElfMapConverter_Root.Generator.IAR
         /// </summary>
         private enum EnumSearchItem
         {
-            ItemInit = 0x00,
+            Item_Init = 0x00,
             Item_Start = 0x01,
             Item_Type = 0x04,
             Item_Finish = 0x05,

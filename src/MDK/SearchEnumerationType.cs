@@ -38,7 +38,7 @@ namespace ElfMapConverter_Root.Generator.MDK
         /// <param name="strContents"></param>
         /// <param name="dataBaseResult"></param>
         /// <returns></returns>
-        public static bool SearchEnumarationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)
+        public static bool SearchEnumerationTypeInformation(string[] strContents, out List<DataBaseEnumerationType> dataBaseResult)
         {
             bool boolResult = false;
             uint ui32ID = 0;

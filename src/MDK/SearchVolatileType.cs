@@ -21,7 +21,7 @@ namespace ElfMapConverter_Root.Generator.MDK
             bool blRetAnswer = false;
             uint ui32_ID = 0;
             uint ui32_AttributeID = 0;
-            EnumSearchItem eEnumSearchItem = EnumSearchItem.ItemInit;
+            EnumSearchItem eEnumSearchItem = EnumSearchItem.Item_Init;
 
             dataBaseResult = new List<DataBaseVolatileType>();
 
@@ -42,7 +42,7 @@ namespace ElfMapConverter_Root.Generator.MDK
 
                         dataBaseResult.Add(dataBaseRecord);
                     }
-                    eEnumSearchItem = EnumSearchItem.ItemInit;
+                    eEnumSearchItem = EnumSearchItem.Item_Init;
 
                     // The state is reset before this test, so a header of any other tag leaves
                     // later attribute lines without effect.
@@ -79,7 +79,7 @@ namespace ElfMapConverter_Root.Generator.MDK
         /// </summary>
         private enum EnumSearchItem
         {
-            ItemInit = 0x00,
+            Item_Init = 0x00,
             Item_Start = 0x01,
             Item_Type = 0x04,
             Item_Finish = 0x05,
