@@ -32,7 +32,7 @@ namespace ElfMapConverter_Root.Generator.GCC
             bool boolResult = false;
             bool boolExternal = false, boolDeclaration = false;
             string strName = "";
-            uint ui32Address = 0, ui32AttributeValue = 0, ui32SearchCompilerTypeID = 0;
+            uint ui32Address = 0, ui32AttributeValue = 0, ui32VariableID = 0;
             EnumSearchItem enumSearchItem = EnumSearchItem.Item_Init;
             int iStringStartCount, iStringEndCount, iLength;
             DataBaseVariable tmpDataBaseVariable;
@@ -55,7 +55,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                     {
                         boolResult = true;
                         boolDeclaration = false;
-                        ui32SearchCompilerTypeID = 0;
+                        ui32VariableID = 0;
                         tmpDataBaseVariable = new DataBaseVariable();
                         tmpDataBaseVariable.gStrVariableName = strName;
                         tmpDataBaseVariable.gUi32AttributeSearchID = ui32AttributeValue;
@@ -85,7 +85,7 @@ namespace ElfMapConverter_Root.Generator.GCC
 
                             // This is the DIE offset of the declaration itself, which a later
                             // DW_AT_specification points back to.
-                            ui32SearchCompilerTypeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), 16);
+                            ui32VariableID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), 16);
                         }
                     }
                 }
@@ -178,8 +178,8 @@ namespace ElfMapConverter_Root.Generator.GCC
                                         iStringStartCount += "<".Length;
                                         iLength = iStringEndCount - iStringStartCount;
 
-                                        uint DataResult = Convert.ToUInt32(strContents[j].Substring(iStringStartCount, iLength), 16);
-                                        if (ui32SearchCompilerTypeID == DataResult)
+                                        uint ui32SpecificationID = Convert.ToUInt32(strContents[j].Substring(iStringStartCount, iLength), 16);
+                                        if (ui32VariableID == ui32SpecificationID)
                                         {
                                             boolDeclaration = true;
                                         }

@@ -68,7 +68,7 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             // True while children of a nested non-member entry are open, so that their "0  null"
             // terminator is not taken as the end of the structure.
-            bool boolInformation = false;
+            bool boolNonMemberEntryOpen = false;
 
             EnumSearchItem searchItem = EnumSearchItem.Item_Init;
 
@@ -86,9 +86,9 @@ namespace ElfMapConverter_Root.Generator.MDK
                 {
                     // Consumes the terminator that belongs to a nested entry and keeps the
                     // structure open.
-                    if ( boolInformation == true )
+                    if ( boolNonMemberEntryOpen == true )
                     {
-                        boolInformation = false;
+                        boolNonMemberEntryOpen = false;
                         continue;
                     }
 
@@ -198,7 +198,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                         searchItem = EnumSearchItem.Item_Finish;
                     }
 
-                    boolInformation = false;
+                    boolNonMemberEntryOpen = false;
 
                     // 構造体型のメンバー情報収集を開始
 
@@ -221,7 +221,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     else
                     {
                         // A non-member child, whose own "0  null" must be skipped later.
-                        boolInformation = true;
+                        boolNonMemberEntryOpen = true;
                     }
                 }
                 else if ( Regex.Match( strContents[ count ] , SearchConfigMDK.D_KEYWORD_MEMBER_NAME ).Success == true )
