@@ -61,14 +61,12 @@ namespace ElfMapConverter_Root.Generator
                                 string strStructureMemberVariableName = dataBaseMapFileItem[iLoop].gStrStructureMemberVariableName[iLoop2];
                                 // Linkage marks the first member of a nested structure with a
                                 // "struct  {" prefix containing two spaces. That prefix is written
-                                // out as its own line and then cut from the name: the removal
-                                // length is the single-space literal's length plus one, which
-                                // equals the two-space marker.
+                                // out as its own line and then cut from the name.
                                 int iIndex = strStructureMemberVariableName.IndexOf("struct  {\r\n");
                                 if (iIndex != -1)
                                 {
                                     strWriteMapData = "struct  {\r\n";
-                                    strStructureMemberVariableName = dataBaseMapFileItem[iLoop].gStrStructureMemberVariableName[iLoop2].Remove(iIndex, "struct {\r\n".Length + 1);
+                                    strStructureMemberVariableName = dataBaseMapFileItem[iLoop].gStrStructureMemberVariableName[iLoop2].Remove(iIndex, "struct  {\r\n".Length);
                                 }
                                 // An empty attribute means the member is itself a structure, so
                                 // the type column is left off for it.

@@ -83,7 +83,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         iStringStartCount += "<1><".Length;
                         if (iStringStartCount != -1 && iStringEndCount != -1)
                         {
-                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), 16);
+                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), SearchConfigGCC.HEX_NUMBER);
                             enumSearchItem |= EnumSearchItem.Item_Start;
                             tmpDataBaseStructureMember = new List<DataBaseStructureMember>();
                         }
@@ -147,7 +147,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                     {
                         iStringStartCount += "<".Length;
 
-                        ui32TypeAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), 16);
+                        ui32TypeAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), SearchConfigGCC.HEX_NUMBER);
                         enumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }

@@ -60,7 +60,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         {
                             iStringStartCount += "<1><".Length;
 
-                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), 16);
+                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), SearchConfigGCC.HEX_NUMBER);
                             // Assigned rather than OR-ed, so a type reference read before this tag
                             // is discarded.
                             enumSearchItem = EnumSearchItem.Item_Start;
@@ -78,7 +78,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         iStringStartCount += "<".Length;
                         int iStringLength = iStringEndCount - iStringStartCount;
 
-                        ui32TypeDefAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringLength), 16);
+                        ui32TypeDefAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringLength), SearchConfigGCC.HEX_NUMBER);
                         enumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }

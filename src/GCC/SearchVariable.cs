@@ -85,7 +85,7 @@ namespace ElfMapConverter_Root.Generator.GCC
 
                             // This is the DIE offset of the declaration itself, which a later
                             // DW_AT_specification points back to.
-                            ui32VariableID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), 16);
+                            ui32VariableID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), SearchConfigGCC.HEX_NUMBER);
                         }
                     }
                 }
@@ -113,7 +113,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                             iStringStartCount += "<".Length;
                             iLength = iStringEndCount - iStringStartCount;
 
-                            ui32AttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), 16);
+                            ui32AttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iLength), SearchConfigGCC.HEX_NUMBER);
                             enumSearchItem |= EnumSearchItem.Item_Type;
                         }
                     }
@@ -178,7 +178,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                                         iStringStartCount += "<".Length;
                                         iLength = iStringEndCount - iStringStartCount;
 
-                                        uint ui32SpecificationID = Convert.ToUInt32(strContents[j].Substring(iStringStartCount, iLength), 16);
+                                        uint ui32SpecificationID = Convert.ToUInt32(strContents[j].Substring(iStringStartCount, iLength), SearchConfigGCC.HEX_NUMBER);
                                         if (ui32VariableID == ui32SpecificationID)
                                         {
                                             boolDeclaration = true;

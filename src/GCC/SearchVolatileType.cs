@@ -61,7 +61,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         {
                             iStringStartCount += "<1><".Length;
 
-                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), 16);
+                            ui32AttributeID = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringEndCount - iStringStartCount), SearchConfigGCC.HEX_NUMBER);
                             enumSearchItem = EnumSearchItem.Item_Start;
                         }
                     }
@@ -77,7 +77,7 @@ namespace ElfMapConverter_Root.Generator.GCC
                         iStringStartCount += "<".Length;
                         int iStringLength = iStringEndCount - iStringStartCount;
 
-                        ui32TypeAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringLength), 16);
+                        ui32TypeAttributeValue = Convert.ToUInt32(strContents[i].Substring(iStringStartCount, iStringLength), SearchConfigGCC.HEX_NUMBER);
                         enumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }

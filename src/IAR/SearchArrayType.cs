@@ -50,7 +50,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     int i = strContents[ui].IndexOf(":");
                     if (i != -1)
                     {
-                        ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                        ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem = EnumSearchItem.Item_Start;
 
                         // The bounds and type are cleared here, so a new array never inherits
@@ -70,7 +70,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i != -1)
                     {
                         i += " ".Length;
-                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }
@@ -90,7 +90,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         { 
                             ui32List_Elements = new List<uint>(); 
                         }
-                        ui32List_Elements.Add(Convert.ToUInt32(strContents[ui].Substring(i), 16));
+                        ui32List_Elements.Add(Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER));
                         eEnumSearchItem |= EnumSearchItem.Item_Upper_Bound;
                     }
                 }

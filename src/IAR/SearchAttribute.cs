@@ -56,7 +56,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)
                         {
-                            ui32_AttributeID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                            ui32_AttributeID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigIAR.HEX_NUMBER);
                             eEnumSearchItem = EnumSearchItem.Item_Start;
                         }
                     }
@@ -69,7 +69,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i != -1)
                     {
                         i += " ".Length;// Next word head (Delete mark)
-                        ui32_AttributeSize = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_AttributeSize = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Size;
                     }
                 }

@@ -50,7 +50,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)
                         {
-                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigIAR.HEX_NUMBER);
                             eEnumSearchItem = EnumSearchItem.Item_Start;
                         }
                     }
@@ -63,7 +63,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         i += " ".Length;// Next word head (Delete mark)
                         // The size is parsed as hex. For example, "byte_size 1" gives a 1-byte
                         // enumeration.
-                        ui32_Size = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_Size = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Size;
                     }
                 }

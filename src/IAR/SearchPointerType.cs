@@ -31,14 +31,14 @@ namespace ElfMapConverter_Root.Generator.IAR
                     int i = strContents[ui].IndexOf(":");
                     if (i != -1)
                     {
-                        ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                        ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigIAR.HEX_NUMBER);
                         blRetAnswer = true;
 
                         DataBasePointerType dataBaseRecord = new DataBasePointerType();
                         dataBaseRecord.gUi32ID = ui32_ID;
-                        // The size is fixed at 4 bytes whatever the dump states, so 32-bit targets
-                        // are assumed.
-                        dataBaseRecord.gUi32Size = 4;   // sizeof(pointer) == uint32 == 4
+                        // The size is fixed at POINTER_SIZE (4 bytes) whatever the dump states, so
+                        // 32-bit targets are assumed.
+                        dataBaseRecord.gUi32Size = SearchConfigIAR.POINTER_SIZE;
 
                         dataBaseResult.Add(dataBaseRecord);
                     }

@@ -79,7 +79,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     int i_Temp = strContents[ui].IndexOf(":");
                     if (i_Temp != -1)
                     {
-                        ui32_StructureID = Convert.ToUInt32(strContents[ui].Remove(i_Temp).Trim(), 16);
+                        ui32_StructureID = Convert.ToUInt32(strContents[ui].Remove(i_Temp).Trim(), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem = EnumSearchItem.Item_Start;
                         // Each structure gets a new list, so no members carry over from the
                         // previous one.
@@ -96,7 +96,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i_Temp != -1)
                     {
                         i_Temp += " ".Length;// Next word head (Delete mark)
-                        ui32_StructureByteSize = Convert.ToUInt32(strContents[ui].Substring(i_Temp), 16);
+                        ui32_StructureByteSize = Convert.ToUInt32(strContents[ui].Substring(i_Temp), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Size;
                     }
                 }
@@ -145,7 +145,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i != -1)
                     {
                         i += " ".Length;// Next word head (Delete mark)
-                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }
@@ -159,7 +159,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     {
                         i += " ".Length;// Next word head (Delete mark)
                         k = j - i;// Character number cut out from data_member_location
-                        ui32_DataMemberLocation = Convert.ToUInt32(strContents[ui].Substring(i, k), 10);
+                        ui32_DataMemberLocation = Convert.ToUInt32(strContents[ui].Substring(i, k), SearchConfigIAR.DEC_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Member_Location;
                     }
                 }

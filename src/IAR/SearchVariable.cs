@@ -71,7 +71,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i != -1)
                     {
                         i += " ".Length;                    // Next word head (Delete mark)
-                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }
@@ -114,7 +114,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         // register variables are never recorded.
                         if (strWork.StartsWith("0x"))
                         {
-                            ui32_Address = Convert.ToUInt32(strWork, 16);
+                            ui32_Address = Convert.ToUInt32(strWork, SearchConfigIAR.HEX_NUMBER);
                             eEnumSearchItem |= EnumSearchItem.Item_Location;
                         }
                     }

@@ -50,7 +50,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         int i = strContents[ui].IndexOf(":");
                         if (i != -1)
                         {
-                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigIAR.HEX_NUMBER);
                             eEnumSearchItem = EnumSearchItem.Item_Start;
                         }
                     }
@@ -63,7 +63,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                         i += " ".Length;
                         // The type ID after the last space is parsed as hex. Text that is not hex
                         // throws.
-                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), 16);
+                        ui32_AttributeID = Convert.ToUInt32(strContents[ui].Substring(i), SearchConfigIAR.HEX_NUMBER);
                         eEnumSearchItem |= EnumSearchItem.Item_Type;
                     }
                 }
@@ -81,7 +81,7 @@ namespace ElfMapConverter_Root.Generator.IAR
             Item_Init = 0x00,
             Item_Start = 0x01,
             Item_Type = 0x04,
-            Item_Finish = 0x05,
+            Item_Finish = (Item_Start | Item_Type),
         }
 
         #endregion

@@ -68,7 +68,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                     {
                         // The entry ID is the hex offset written before the colon on the tag line;
                         // it is what other entries refer to through DW_AT_type.
-                        ui32AttributeID = Convert.ToUInt32(strContents[ui32Count].Remove(iIndex).Trim(), 16);
+                        ui32AttributeID = Convert.ToUInt32(strContents[ui32Count].Remove(iIndex).Trim(), SearchConfigMDK.HEX_NUMBER);
                         enumSearchItem = SearchArrayType.EnumSearchItem.Item_Start;
                         ui32ArrayElements = null;
                         ui32AttributeSearchID = 0;
@@ -102,7 +102,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                             }
                             // Each bound adds one dimension, in the order the lines appear, so a
                             // multi-dimensional array keeps all of its bounds.
-                            ui32ArrayElements.Add(Convert.ToUInt32(strContents[ui32Count].Substring(iIndex), 16));
+                            ui32ArrayElements.Add(Convert.ToUInt32(strContents[ui32Count].Substring(iIndex), SearchConfigMDK.HEX_NUMBER));
                             enumSearchItem |= SearchArrayType.EnumSearchItem.Item_Upper_Bound;
                         }
                     }

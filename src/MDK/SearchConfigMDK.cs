@@ -301,9 +301,8 @@ namespace ElfMapConverter_Root.Generator.MDK
 
             if ( start != -1 && finish != -1 )
             {
-                // Steps past "(" using the blank's length of one. For example, "... (0x1a2)" gives
-                // "0x1a2", which is 0x1A2.
-                start += SearchConfigMDK.D_KEYWORD_BLANK.Length;
+                // Steps past "(". For example, "... (0x1a2)" gives "0x1a2", which is 0x1A2.
+                start += SearchConfigMDK.D_KEYWORD_START_PARENTHESES.Length;
 
                 // If the last ")" comes before the last "(", this is negative and Substring
                 // throws.

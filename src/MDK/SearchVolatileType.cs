@@ -53,7 +53,7 @@ namespace ElfMapConverter_Root.Generator.MDK
                         { 
                             // The text before the first colon is read as hex. For example, "
                             // 1a2:" gives 0x1A2 = 418.
-                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), 16);
+                            ui32_ID = Convert.ToUInt32(strContents[ui].Remove(i).Trim(), SearchConfigMDK.HEX_NUMBER);
                             eEnumSearchItem = EnumSearchItem.Item_Start;
                         }
                     }
@@ -82,7 +82,7 @@ namespace ElfMapConverter_Root.Generator.MDK
             Item_Init = 0x00,
             Item_Start = 0x01,
             Item_Type = 0x04,
-            Item_Finish = 0x05,
+            Item_Finish = (Item_Start | Item_Type),
         }
 
         #endregion
