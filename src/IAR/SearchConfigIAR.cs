@@ -51,9 +51,9 @@ namespace ElfMapConverter_Root.Generator.IAR
 
         public const string D_KEYWORD_POINTER_TYPE_START = "0x[0-9a-fA-F]+:.+\\|\\s+pointer_type";
         /// <summary>
-        /// Despite the name, this matches the type line; pointer size comes from POINTER_SIZE.
+        /// The pointer's type line; pointer size comes from POINTER_SIZE.
         /// </summary>
-        public const string D_KEYWORD_POINTER_SIZE = "\\|\\s+type\\s";
+        public const string D_KEYWORD_POINTER_TYPE_TYPE = "\\|\\s+type\\s";
         public const string D_KEYWORD_POINTER_TYPE_FINISH = "0x[0-9a-fA-F]+:";
 
         public const string D_KEYWORD_ENUMERATION_TYPE_START = "0x[0-9a-fA-F]+:.+\\+\\s+enumeration_type";
