@@ -100,7 +100,7 @@ namespace ElfMapConverter_Root.Generator
             int iIndex;
             // The element count starts at 1 so that types with no array layer keep their base
             // size.
-            uint ui32VariableSize = 1;
+            uint ui32ElementCount = 1;
             ui32AttributeSize = 0;
             strAttributeName = "";
             boolIsStructure = false;
@@ -119,7 +119,7 @@ namespace ElfMapConverter_Root.Generator
                 {
                     boolResult = true;
                     searchAttributeState = SearchAttributeState.SearchStateSuccess;
-                    ui32AttributeSize = masterDataBase.gMasterDataBaseAttribute[iIndex].gUi32AttributeSize * ui32VariableSize;
+                    ui32AttributeSize = masterDataBase.gMasterDataBaseAttribute[iIndex].gUi32AttributeSize * ui32ElementCount;
                     strAttributeName = masterDataBase.gMasterDataBaseAttribute[iIndex].gStrAttributeName;
                 }
                 else if ((iIndex =
@@ -132,7 +132,7 @@ namespace ElfMapConverter_Root.Generator
                         // Upper bounds are stored as the highest index, so each dimension holds
                         // bound + 1 elements. For example, an int[3][4] array has bounds 2 and 3,
                         // which gives a count of 12, and with a 4-byte int the size is 48.
-                        ui32VariableSize *= (masterDataBase.gMasterDataBaseArrayType[iIndex].gUi32ArrayElements[iLoop] + 1);
+                        ui32ElementCount *= (masterDataBase.gMasterDataBaseArrayType[iIndex].gUi32ArrayElements[iLoop] + 1);
                     }
                 }
                 else if ((iIndex =
@@ -143,7 +143,7 @@ namespace ElfMapConverter_Root.Generator
                     // Its members are then resolved one by one by recursing into this method; a
                     // structure with no member that resolves ends the loop with nothing found.
                     searchAttributeState = SearchAttributeState.SearchStateFailure;
-                    ui32AttributeSize = masterDataBase.gMasterDataBaseStructure[iIndex].gUi32StructureByteSize * ui32VariableSize;
+                    ui32AttributeSize = masterDataBase.gMasterDataBaseStructure[iIndex].gUi32StructureByteSize * ui32ElementCount;
                     strStructureMemberVariableName = new List<string>();
                     strStructureMemberAttribute = new List<string>();
                     ui32StructureMemberSize = new List<uint>();
@@ -222,7 +222,7 @@ namespace ElfMapConverter_Root.Generator
                 {
                     boolResult = true;
                     searchAttributeState = SearchAttributeState.SearchStateSuccess;
-                    ui32AttributeSize = masterDataBase.gMasterDataBasePointerType[iIndex].gUi32Size * ui32VariableSize;
+                    ui32AttributeSize = masterDataBase.gMasterDataBasePointerType[iIndex].gUi32Size * ui32ElementCount;
                     // For pointers, the written type is this fixed label rather than the type they
                     // point to.
                     strAttributeName = "[pointer]";
@@ -233,7 +233,7 @@ namespace ElfMapConverter_Root.Generator
                 {
                     boolResult = true;
                     searchAttributeState = SearchAttributeState.SearchStateSuccess;
-                    ui32AttributeSize = masterDataBase.gMasterDataBaseEnumerationType[iIndex].gUi32Size * ui32VariableSize;
+                    ui32AttributeSize = masterDataBase.gMasterDataBaseEnumerationType[iIndex].gUi32Size * ui32ElementCount;
                     strAttributeName = "enum";
                 }
                 else if ((iIndex =

@@ -20,7 +20,7 @@ namespace ElfMapConverter_Root.Generator.IAR
         {
             bool blRetAnswer = false;
 
-            string str_AttributeName = "";
+            string str_MemberName = "";
             uint ui32_DataMemberLocation = 0;
             uint ui32_StructureID = 0;
             uint ui32_StructureByteSize = 0;
@@ -45,7 +45,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if ((eEnumSearchItem & EnumSearchItem.Item_Next) == EnumSearchItem.Item_Next)
                     {
                         dataBaseStructureMember = new DataBaseStructureMember();
-                        dataBaseStructureMember.gStrName = str_AttributeName;
+                        dataBaseStructureMember.gStrName = str_MemberName;
                         dataBaseStructureMember.gUi32AttributeID = ui32_AttributeID;
                         dataBaseStructureMember.gUi32DataMemberLocation = ui32_DataMemberLocation;
 
@@ -106,7 +106,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if ((eEnumSearchItem & EnumSearchItem.Item_Next) == EnumSearchItem.Item_Next)
                     {
                         dataBaseStructureMember = new DataBaseStructureMember();
-                        dataBaseStructureMember.gStrName = str_AttributeName;
+                        dataBaseStructureMember.gStrName = str_MemberName;
                         dataBaseStructureMember.gUi32AttributeID = ui32_AttributeID;
                         dataBaseStructureMember.gUi32DataMemberLocation = ui32_DataMemberLocation;
 
@@ -135,7 +135,7 @@ namespace ElfMapConverter_Root.Generator.IAR
                     if (i != -1)
                     {
                         i += " ".Length;// Next word head (Delete mark)
-                        str_AttributeName = strContents[ui].Substring(i);
+                        str_MemberName = strContents[ui].Substring(i);
                         eEnumSearchItem |= EnumSearchItem.Item_Name;
                     }
                 }
